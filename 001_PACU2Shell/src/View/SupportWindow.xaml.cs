@@ -1,0 +1,35 @@
+using System.Diagnostics;
+using ProcessStartInfo = System.Diagnostics.ProcessStartInfo;
+using System.Windows.Navigation;
+using System;
+using Telerik.Windows.Controls;
+
+namespace PACU2.Shell.View;
+
+public partial class SupportWindow : RadWindow
+{
+    public SupportWindow()
+    {
+        // Required to initialize variables
+        InitializeComponent();
+    }
+
+    /// <summary>
+    /// Opens the link through the shell, which on .NET 6 needs UseShellExecute to launch a URL.
+    /// Failures are ignored and the event is always marked handled.
+    /// </summary>
+    private void Hyperlink_RequestNavigate(object sender, RequestNavigateEventArgs e)
+    {
+        try
+        {
+            ProcessStartInfo sInfo = new ProcessStartInfo(e.Uri.AbsoluteUri);
+            sInfo.UseShellExecute = true;
+            sInfo.ErrorDialog = true;
+            Process.Start(sInfo);
+        }
+        catch (Exception)
+        {
+        }
+        e.Handled = true;
+    }
+}
