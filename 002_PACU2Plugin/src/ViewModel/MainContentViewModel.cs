@@ -7,7 +7,6 @@ using PACU2.Plugin.Localization;
 using PACU2.Plugin.Model;
 using PACU2.Plugin.View;
 using PACU2.Shared;
-using PACU2.Shared.Enums;
 using PACU2.Shared.Event;
 using PACU2.Shared.Interfaces;
 using PACU2.Shared.PollingService;
@@ -239,6 +238,7 @@ namespace PACU2.Plugin.ViewModel
 
                 eventAggregator.GetEvent<ConnectDeviceEvent>().Unsubscribe(ConnectDeviceExecute);
                 eventAggregator.GetEvent<UpdateStatusEvent>().Unsubscribe(OnStatusChange);
+                eventAggregator.GetEvent<OptionLoadEvent>().Unsubscribe(PassOptionView);
 
                 if (!isReconnectionFailed)
                 {
