@@ -1,8 +1,10 @@
 using NLog;
 using NLog.Config;
+using PACU2.Plugin.Model;
 using PACU2.Plugin.Plugin;
 using PACU2.Shared.Interfaces;
 using PACU2.Shared.Localization;
+using PACU2.Shell.Infrastructure;
 using Prism.Events;
 using Prism.Ioc;
 using Prism.Unity;
@@ -24,6 +26,15 @@ namespace PACU2.Tests
     {
         public static readonly IContainerExtension Container = Create();
 
+        /// <summary>
+        /// Sets the container before any test touches a class that resolves from it.
+        /// </summary>
+        [ModuleInitializer]
+        internal static void Initialize()
+        {
+            _ = Container;
+        }
+
         public static AlertDouble Alerts => (AlertDouble)Container.Resolve<IAlertService>();
 
         public static IEventAggregator Events => Container.Resolve<IEventAggregator>();
@@ -35,9 +46,25 @@ namespace PACU2.Tests
             container.RegisterInstance<IEventAggregator>(new EventAggregator());
             container.RegisterSingleton<IAlertService, AlertDouble>();
             container.RegisterInstance(LocalizationManager.GetInstance());
+            container.RegisterSingleton<ICommonServices, CommonServices>();
             LogManager.Configuration = new LoggingConfiguration();
             PACU2PluginEntry.IsStandAlone = true;
+            container.Resolve<ICommonServices>().RegisterPlugin(NewEntry());
             return container;
+        }
+
+        public static ICommonServices CommonServices => Container.Resolve<ICommonServices>();
+
+        /// <summary>
+        /// Connects the unit as the Shell does and gives the data service its plugin shares with
+        /// the main view.
+        /// </summary>
+        public static PACU2DataService Connect(string serialNumber)
+        {
+            CommonServices.RefreshDevicesDetailList();
+            CommonServices.ConnectDevice(serialNumber);
+            var plugin = Array.Find(CommonServices.DevicesDetails, d => d.SerialNumber == serialNumber).Plugin;
+            return (PACU2DataService)typeof(PACU2Plugin).GetField("dataService", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(plugin);
         }
 
         /// <summary>
@@ -45,7 +72,6 @@ namespace PACU2.Tests
         /// </summary>
         public static PACU2PluginEntry NewEntry()
         {
-            _ = Container;
             return (PACU2PluginEntry)RuntimeHelpers.GetUninitializedObject(typeof(PACU2PluginEntry));
         }
 
