@@ -13,7 +13,9 @@ namespace PACU2.Tests
         [Fact]
         public void DevicePickerListsTheUnitsAndPreselectsTheFirst()
         {
-            var picker = new SelectSingleDeviceWindowViewModel(TestHost.CommonServices);
+            var services = new CommonServices();
+            services.RegisterPlugin(TestHost.NewEntry());
+            var picker = new SelectSingleDeviceWindowViewModel(services);
             Assert.Equal(new[] { "M00000001", "M00000002" }, picker.DeviceDetailList.Select(d => d.SerialNumber));
             Assert.Equal("M00000001", picker.SerialNumber);
             Assert.True(picker.ButtonEnable);
