@@ -8,7 +8,7 @@ namespace PACU2.Tests
 {
     public class CommonServicesTests
     {
-        private static CommonServices NewServices()
+        internal static CommonServices NewServices()
         {
             var services = new CommonServices();
             services.RegisterPlugin(TestHost.NewEntry());

@@ -13,9 +13,7 @@ namespace PACU2.Tests
         [Fact]
         public void DevicePickerListsTheUnitsAndPreselectsTheFirst()
         {
-            var services = new CommonServices();
-            services.RegisterPlugin(TestHost.NewEntry());
-            var picker = new SelectSingleDeviceWindowViewModel(services);
+            var picker = new SelectSingleDeviceWindowViewModel(CommonServicesTests.NewServices());
             Assert.Equal(new[] { "M00000001", "M00000002" }, picker.DeviceDetailList.Select(d => d.SerialNumber));
             Assert.Equal("M00000001", picker.SerialNumber);
             Assert.True(picker.ButtonEnable);
