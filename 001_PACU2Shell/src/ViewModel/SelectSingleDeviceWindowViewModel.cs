@@ -75,9 +75,11 @@ namespace PACU2.Shell.ViewModel
             commonServices.RefreshDevicesDetailList();
             DeviceDetailList.AddRange(commonServices.DevicesDetails);
             RaisePropertyChanged(nameof(ButtonEnable));
-            // With no devices, SelectItem is not reassigned here.
+            // With no devices, the selection is cleared, so no unplugged serial stays selected.
             if (this.deviceDetailList.Count != 0)
                 this.SelectItem = this.DeviceDetailList.First();
+            else
+                this.SelectItem = null;
         }
     }
 }
