@@ -1,5 +1,6 @@
 using PACU2.Plugin.Model;
 using PACU2.Plugin.Plugin;
+using System;
 using System.Linq;
 using System.Text.Json;
 using Thorlabs.PluginInterfaces;
@@ -30,8 +31,8 @@ namespace PACU2.Tests
         {
             var dataService = new PACU2DataService();
             var sdk = new PACU2SDK(dataService);
-            sdk.InvokeQueryAction("GetFilter1Time", out double hours);
-            Assert.Equal(0, hours);
+            // A failed read reaches the host instead of passing for a reading of 0.
+            Assert.Equal("GetFilter1Time Failed", Assert.Throws<Exception>(() => sdk.InvokeQueryAction("GetFilter1Time", out double hours)).Message);
 
             dataService.TryOpenDevice("M00000002");
             try

@@ -104,8 +104,7 @@ namespace PACU2.Plugin.Model
         public float GetPumpIntensity()
         {
             float intensity = 0;
-            // A non-zero status becomes an exception. Called through PACU2SDK, it ends up as a
-            // reading of 0.
+            // A non-zero status becomes an exception, which PACU2SDK passes on to its caller.
             if (Invoke(() =>
             {
                 return PACU2CommandProvider.GetPumpIntensity(deviceHandle, ref intensity);

@@ -18,8 +18,7 @@ namespace PACU2.Plugin.Plugin
         }
 
         /// <summary>
-        /// Any failure leaves returnValue at 0, whether the call throws or the name is unknown. A
-        /// zero therefore cannot be told apart from a failed read.
+        /// A failed read throws to the caller; an unknown name leaves returnValue at 0.
         /// </summary>
         public override void InvokeQueryAction(string actionName, out double returnValue)
         {
@@ -47,7 +46,7 @@ namespace PACU2.Plugin.Plugin
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
 

@@ -52,7 +52,8 @@ namespace PACU2.Plugin.Plugin
             {
                 // Registry32 reads the 32-bit view of HKLM. On 64-bit Windows that is the
                 // WOW6432Node branch.
-                var registryKey = Microsoft.Win32.RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, Microsoft.Win32.RegistryView.Registry32).OpenSubKey("Software\\Thorlabs\\" + ThorlabsProduct.ProductName);
+                using var baseKey = Microsoft.Win32.RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, Microsoft.Win32.RegistryView.Registry32);
+                using var registryKey = baseKey.OpenSubKey("Software\\Thorlabs\\" + ThorlabsProduct.ProductName);
                 if (registryKey != null)
                 {
                     string path = Convert.ToString(registryKey.GetValue("AppPath"));

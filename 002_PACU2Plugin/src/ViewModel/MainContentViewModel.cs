@@ -287,7 +287,10 @@ namespace PACU2.Plugin.ViewModel
         /// </summary>
         private void PollingService_PollingExecuteFailedEvent(object sender, PollingExecuteFailedEventArgs e)
         {
-            // Fresh instances on each failure, because the previous ones were cancelled or set.
+            // Fresh instances on each failure, because the previous ones were cancelled or set;
+            // those are released first.
+            cts?.Dispose();
+            manualResetEvent?.Dispose();
             cts = new CancellationTokenSource();
             manualResetEvent = new ManualResetEvent(false);
             eventAggregator.GetEvent<ReconnectDeviceEvent>().Publish(true);
