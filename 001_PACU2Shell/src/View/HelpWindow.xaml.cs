@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using System.Windows.Navigation;
 using Telerik.Windows.Controls;
 
@@ -16,8 +15,7 @@ namespace PACU2.Shell.View
 
         private void Hyperlink_RequestNavigate(object sender, RequestNavigateEventArgs e)
         {
-            Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri) { UseShellExecute = true });
-            e.Handled = true;
+            SupportWindow.OpenLink(e);
         }
     }
 }

@@ -14,11 +14,17 @@ public partial class SupportWindow : RadWindow
         InitializeComponent();
     }
 
+    private void Hyperlink_RequestNavigate(object sender, RequestNavigateEventArgs e)
+    {
+        OpenLink(e);
+    }
+
     /// <summary>
     /// Opens the link through the shell, which on .NET 6 needs UseShellExecute to launch a URL.
-    /// Failures are ignored and the event is always marked handled.
+    /// Failures are ignored and the event is always marked handled. The Help and Update windows
+    /// open their links here too.
     /// </summary>
-    private void Hyperlink_RequestNavigate(object sender, RequestNavigateEventArgs e)
+    internal static void OpenLink(RequestNavigateEventArgs e)
     {
         try
         {
