@@ -71,16 +71,16 @@ namespace PACU2.Plugin.Plugin
         /// </summary>
         public static void SetDefaultFont()
         {
-            var defauleFont = new FontFamily("Segoe UI");
+            var defaultFont = new FontFamily("Segoe UI");
 
-            if (!TextElement.FontFamilyProperty.DefaultMetadata.DefaultValue.Equals(defauleFont))
+            if (!TextElement.FontFamilyProperty.DefaultMetadata.DefaultValue.Equals(defaultFont))
             {
-                TextElement.FontFamilyProperty.OverrideMetadata(typeof(TextElement), new FrameworkPropertyMetadata(defauleFont));
+                TextElement.FontFamilyProperty.OverrideMetadata(typeof(TextElement), new FrameworkPropertyMetadata(defaultFont));
             }
 
-            if (!TextBlock.FontFamilyProperty.DefaultMetadata.DefaultValue.Equals(defauleFont))
+            if (!TextBlock.FontFamilyProperty.DefaultMetadata.DefaultValue.Equals(defaultFont))
             {
-                TextBlock.FontFamilyProperty.OverrideMetadata(typeof(TextBlock), new FrameworkPropertyMetadata(defauleFont));
+                TextBlock.FontFamilyProperty.OverrideMetadata(typeof(TextBlock), new FrameworkPropertyMetadata(defaultFont));
             }
         }
     }

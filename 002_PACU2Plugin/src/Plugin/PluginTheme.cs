@@ -17,21 +17,21 @@ namespace PACU2.Plugin.Plugin
             foreach (string telerikFile in telerikFiles)
             {
                 var uriString = string.Format("/Telerik.Windows.Themes.Material;component/Themes/{0}", telerikFile);
-                var uri = new ResourceDictionary()
+                var dictionary = new ResourceDictionary()
                 { Source = new Uri(uriString, UriKind.RelativeOrAbsolute) };
                 // Compares Source URIs so that a theme file already merged is not added a second
                 // time.
-                if (IsNewResourceDictionary(uri))
+                if (IsNewResourceDictionary(dictionary))
                 {
-                    Application.Current.Resources.MergedDictionaries.Add(uri);
+                    Application.Current.Resources.MergedDictionaries.Add(dictionary);
                 }
             }
 
             // This is merged after the theme files, so these plugin styles win wherever keys
             // collide.
-            var uri2 = new ResourceDictionary()
-            { Source = new Uri(string.Format("/PACU2.Plugin;component/Styles/PluginStyles.xaml"), UriKind.RelativeOrAbsolute) };
-            Application.Current.Resources.MergedDictionaries.Add(uri2);
+            var pluginStyles = new ResourceDictionary()
+            { Source = new Uri("/PACU2.Plugin;component/Styles/PluginStyles.xaml", UriKind.RelativeOrAbsolute) };
+            Application.Current.Resources.MergedDictionaries.Add(pluginStyles);
 
             if (!isStandAlone)
             {
