@@ -23,7 +23,7 @@ namespace PACU2.Plugin
             var commonServices = containerProvider.Resolve<ICommonServices>();
             // Passes true so the entry treats itself as stand-alone and does not start its own
             // XplatFormBootstrapper.
-            commonServices.RegisterPlugin(new Plugin.PACU2PluginEntry(true));
+            commonServices.RegisterPlugin(new PACU2PluginEntry(true));
         }
 
         /// <summary>

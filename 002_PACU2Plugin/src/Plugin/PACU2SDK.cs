@@ -1,3 +1,4 @@
+using PACU2.Plugin.Model;
 using PACU2.Shared.DeviceDataService;
 using System;
 using System.Text.Json;
@@ -7,14 +8,14 @@ namespace PACU2.Plugin.Plugin
 {
     public class PACU2SDK : DeviceSDK
     {
-        public PACU2SDK(Model.PACU2DataService dataService)
+        public PACU2SDK(PACU2DataService dataService)
         {
             this.dataService = dataService;
         }
 
         public override string GetActions()
         {
-            return Model.PACU2DataService.GetActions(typeof(Model.PACU2DataService));
+            return PACU2DataService.GetActions(typeof(PACU2DataService));
         }
 
         /// <summary>
@@ -23,30 +24,23 @@ namespace PACU2.Plugin.Plugin
         public override void InvokeQueryAction(string actionName, out double returnValue)
         {
             returnValue = 0;
-            try
+            // The case labels must match the exported method names, because GetActions
+            // publishes method.Name as the action name.
+            switch (actionName)
             {
-                // The case labels must match the exported method names, because GetActions
-                // publishes method.Name as the action name.
-                switch (actionName)
-                {
-                    case "GetPumpIntensity": returnValue = dataService.GetPumpIntensity(); break;
-                    case "GetBoardTemperature": returnValue = dataService.GetBoardTemperature(); break;
-                    case "GetBoardHumidity": returnValue = dataService.GetBoardHumidity(); break;
-                    case "GetInletHumidity": returnValue = dataService.GetInletHumidity(); break;
-                    case "GetOutletHumidity": returnValue = dataService.GetOutletHumidity(); break;
-                    case "GetFilter1Time": returnValue = dataService.GetFilter1Time(); break;
-                    case "GetFilter2Time": returnValue = dataService.GetFilter2Time(); break;
-                    case "GetDarkMode": returnValue = dataService.GetDarkMode(); break;
-                    case "IsOutletHumidityHigh": returnValue = dataService.IsOutletHumidityHigh(); break;
-                    case "GetInletHumidityStatus": returnValue = dataService.GetInletHumidityStatus(); break;
-                    case "GetOutletHumidityStatus": returnValue = dataService.GetOutletHumidityStatus(); break;
-                    case "GetPumpStatus": returnValue = dataService.GetPumpStatus(); break;
-                    default: returnValue = 0; break;
-                }
-            }
-            catch (Exception)
-            {
-                throw;
+                case "GetPumpIntensity": returnValue = dataService.GetPumpIntensity(); break;
+                case "GetBoardTemperature": returnValue = dataService.GetBoardTemperature(); break;
+                case "GetBoardHumidity": returnValue = dataService.GetBoardHumidity(); break;
+                case "GetInletHumidity": returnValue = dataService.GetInletHumidity(); break;
+                case "GetOutletHumidity": returnValue = dataService.GetOutletHumidity(); break;
+                case "GetFilter1Time": returnValue = dataService.GetFilter1Time(); break;
+                case "GetFilter2Time": returnValue = dataService.GetFilter2Time(); break;
+                case "GetDarkMode": returnValue = dataService.GetDarkMode(); break;
+                case "IsOutletHumidityHigh": returnValue = dataService.IsOutletHumidityHigh(); break;
+                case "GetInletHumidityStatus": returnValue = dataService.GetInletHumidityStatus(); break;
+                case "GetOutletHumidityStatus": returnValue = dataService.GetOutletHumidityStatus(); break;
+                case "GetPumpStatus": returnValue = dataService.GetPumpStatus(); break;
+                default: returnValue = 0; break;
             }
         }
 
@@ -79,6 +73,6 @@ namespace PACU2.Plugin.Plugin
 
         }
 
-        private Model.PACU2DataService dataService;
+        private PACU2DataService dataService;
     }
 }

@@ -94,7 +94,7 @@ namespace PACU2.Plugin.ViewModel
                 SetProperty(ref isDarkMode, value);
                 // The option page listens for this and updates its own copy, including when the
                 // value came from a device poll.
-                eventAggregator.GetEvent<Shared.Event.OptionUpdateEvent>().Publish(value);
+                eventAggregator.GetEvent<OptionUpdateEvent>().Publish(value);
             }
         }
         private bool isDarkMode;
