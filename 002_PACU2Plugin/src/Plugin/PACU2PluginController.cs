@@ -39,7 +39,7 @@ namespace PACU2.Plugin.Plugin
                 return;
             }
             // A nonzero return code from the device layer means failure.
-            if (dataService.TryOpenDevice(id) != 0)
+            if (dataService.TryOpenDevice(id) != PACU2DataService.SUCCESS)
             {
                 throw new Exception("connect failed");
             }
@@ -59,7 +59,7 @@ namespace PACU2.Plugin.Plugin
                 return;
             }
 
-            if (dataService.TryCloseDevice() != 0)
+            if (dataService.TryCloseDevice() != PACU2DataService.SUCCESS)
             {
                 throw new Exception("disconnect failed");
             }

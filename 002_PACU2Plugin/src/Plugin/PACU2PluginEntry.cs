@@ -63,7 +63,7 @@ namespace PACU2.Plugin.Plugin
             var deviceInfo = new List<DeviceInfo>();
             var stringList = string.Empty;
             var dataService = new PACU2DataService();
-            if (dataService.TryListDevice(ref stringList) == 0)
+            if (dataService.TryListDevice(ref stringList) == PACU2DataService.SUCCESS)
             {
                 // Commas and ampersands both act as field separators. Text after the last
                 // separator is not collected.

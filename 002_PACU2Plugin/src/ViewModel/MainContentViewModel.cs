@@ -313,7 +313,7 @@ namespace PACU2.Plugin.ViewModel
                     alertMessage.Content = string.Format(alertMessageContent2, count);
 
                     // A return code of 0 means the device reopened.
-                    if (commonServices.ReconnectDevice(ThorlabsProduct.SerialNo) == 0)
+                    if (commonServices.ReconnectDevice(ThorlabsProduct.SerialNo) == PACU2DataService.SUCCESS)
                     {
                         LogManager.GetLogger(ThorlabsProduct.SerialNo).Info($"Reconnect after {count} attempt(s).");
                         isSuccess = true;
