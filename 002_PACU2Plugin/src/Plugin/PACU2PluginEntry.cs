@@ -49,10 +49,10 @@ namespace PACU2.Plugin.Plugin
         /// <returns>The number of instruments found</returns>
         public override int GetAvailableDevices(out string devices)
         {
-            DeviceInfo[] ar = GetAvailableDevices();
+            DeviceInfo[] availableDevices = GetAvailableDevices();
             // Returns an empty string and 0 when no matching device is found.
-            devices = String.Join(",", ar.Select(d => d.SerialNumber));
-            return ar.Length;
+            devices = String.Join(",", availableDevices.Select(d => d.SerialNumber));
+            return availableDevices.Length;
         }
 
         /// <summary>
@@ -61,26 +61,26 @@ namespace PACU2.Plugin.Plugin
         public DeviceInfo[] GetAvailableDevices()
         {
             var deviceInfo = new List<DeviceInfo>();
-            var stringList = string.Empty;
+            var listText = string.Empty;
             var dataService = new PACU2DataService();
-            if (dataService.TryListDevice(ref stringList) == PACU2DataService.SUCCESS)
+            if (dataService.TryListDevice(ref listText) == PACU2DataService.SUCCESS)
             {
                 // Commas and ampersands both act as field separators. Text after the last
                 // separator is not collected.
-                ReadOnlySpan<char> input = stringList.AsSpan();
-                var charArray = new char[] { ',', '&' };
-                var retVal = new List<string>();
+                ReadOnlySpan<char> input = listText.AsSpan();
+                var separators = new char[] { ',', '&' };
+                var fields = new List<string>();
 
                 while (true)
                 {
-                    var index = input.IndexOfAny(charArray);
+                    var index = input.IndexOfAny(separators);
                     if (index == -1)
                     {
                         break;
                     }
                     else
                     {
-                        retVal.Add(input.Slice(0, index).ToString());
+                        fields.Add(input.Slice(0, index).ToString());
                         input = input.Slice(index + 1);
                     }
 
@@ -89,17 +89,17 @@ namespace PACU2.Plugin.Plugin
                 // Each device takes seven fields: field 0 is the serial number and fields 3 to 5
                 // are the product, maker and port. A record needs only its first six fields to be
                 // read.
-                for (int i = 0; i + 5 < retVal.Count; i += 7)
+                for (int i = 0; i + 5 < fields.Count; i += 7)
                 {
                     // Only devices whose product field matches the hardware name, ignoring case,
                     // are listed.
-                    if (string.Equals(ThorlabsProduct.HardwareFilterName, retVal[i + 3], StringComparison.OrdinalIgnoreCase))
+                    if (string.Equals(ThorlabsProduct.HardwareFilterName, fields[i + 3], StringComparison.OrdinalIgnoreCase))
                         deviceInfo.Add(new DeviceInfo
                         {
-                            SerialNumber = retVal[i],
-                            Product = retVal[i + 3],
-                            Manufactory = retVal[i + 4],
-                            Port = retVal[i + 5],
+                            SerialNumber = fields[i],
+                            Product = fields[i + 3],
+                            Manufactory = fields[i + 4],
+                            Port = fields[i + 5],
                             CreatePlugin = CreatePlugin
                         });
                 }
