@@ -65,7 +65,7 @@ namespace PACU2.Shell.Alert
                     throw new Exception(string.Format("Same alert of {0} and {1} already exists!", serialNumber, key));
                 }
 
-                RadDesktopAlert newAlert = new RadDesktopAlert()
+                RadDesktopAlert desktopAlert = new RadDesktopAlert()
                 {
                     Content = content,
                     ShowCloseButton = false,
@@ -75,7 +75,6 @@ namespace PACU2.Shell.Alert
                     Command = new DelegateCommand<object>(OKCommandExecute),
                 };
 
-                RadDesktopAlert desktopAlert = newAlert;
                 // The style must exist in application resources; otherwise the cast yields null.
                 desktopAlert.Style = Application.Current.FindResource("CustomDesktopAlertStyle") as Style;
 
@@ -105,7 +104,7 @@ namespace PACU2.Shell.Alert
                     Content = content,
                 };
 
-                RadDesktopAlert newAlert = new RadDesktopAlert()
+                RadDesktopAlert desktopAlert = new RadDesktopAlert()
                 {
                     ShowCloseButton = false,
                     ShowMenuButton = false,
@@ -115,7 +114,6 @@ namespace PACU2.Shell.Alert
                     DataContext = alertMessage,
                 };
 
-                RadDesktopAlert desktopAlert = newAlert;
                 desktopAlert.Style = Application.Current.FindResource("DefaultDesktopAlertStyle") as Style;
 
                 alertsDic.TryAdd(serialNumber, new ConcurrentDictionary<string, (RadDesktopAlert, ManualResetEvent?)>());

@@ -13,10 +13,10 @@ namespace PACU2.Shell.Infrastructure
 		/// </summary>
 		public static void SetFontFamily()
 		{
-			Telerik.Windows.Controls.MaterialPalette.Palette.FontSizeS = 10;
-			Telerik.Windows.Controls.MaterialPalette.Palette.FontSize = 12;
-			Telerik.Windows.Controls.MaterialPalette.Palette.FontSizeL = 14;
-			Telerik.Windows.Controls.MaterialPalette.Palette.FontFamily = new FontFamily("Segoe UI");
+			MaterialPalette.Palette.FontSizeS = 10;
+			MaterialPalette.Palette.FontSize = 12;
+			MaterialPalette.Palette.FontSizeL = 14;
+			MaterialPalette.Palette.FontFamily = new FontFamily("Segoe UI");
 		}
 
 		/// <summary>

@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using ProcessStartInfo = System.Diagnostics.ProcessStartInfo;
 using System.Windows.Navigation;
 using System;
 using Telerik.Windows.Controls;
