@@ -98,12 +98,12 @@ namespace PACU2.Shell.Infrastructure
         #region DeviceInfo List
         private List<DeviceInfo> GetAllDeviceInfoList()
         {
-            List<DeviceInfo> DeviceInfolist = new();
+            List<DeviceInfo> deviceInfoList = new();
             foreach (var entry in entries)
             {
-                DeviceInfolist.AddRange(entry.GetAvailableDevices());
+                deviceInfoList.AddRange(entry.GetAvailableDevices());
             }
-            return DeviceInfolist;
+            return deviceInfoList;
         }
 
 
@@ -121,7 +121,7 @@ namespace PACU2.Shell.Infrastructure
         public void RefreshDevicesDetailList()
         {
             var devices = GetAllDeviceInfoList();
-            List<DeviceDetail> newDDL = devices.Where(d => deviceDetails.All(di => di.SerialNumber != d.SerialNumber)).Select(d => new DeviceDetail(d)
+            List<DeviceDetail> newDetails = devices.Where(d => deviceDetails.All(di => di.SerialNumber != d.SerialNumber)).Select(d => new DeviceDetail(d)
             { FriendlyName = GetFriendlyName(d.SerialNumber) }).ToList();
             // ToList snapshots the entries to remove before the list is changed.
             var removeList = deviceDetails.Where(di => devices.All(d => di.SerialNumber != d.SerialNumber)).ToList();
@@ -129,7 +129,7 @@ namespace PACU2.Shell.Infrastructure
             foreach (var item in removeList)
                 deviceDetails.Remove(item);
 
-            foreach (var detail in newDDL)
+            foreach (var detail in newDetails)
                 deviceDetails.Add(detail);
         }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -17,6 +16,7 @@ using PACU2.Shared;
 using PACU2.Shared.Common;
 using PACU2.Shared.Event;
 using PACU2.Shared.Interfaces;
+using PACU2.Shell.Infrastructure;
 using PACU2.Shell.View;
 using PACU2.Shell.Localization;
 using System.Windows.Threading;
@@ -39,7 +39,7 @@ public class MainWindowViewModel : BindableBase
 
     public ICommand ClosingCommand { get; private set; }
 
-    public int LineHeight => 64;
+    public int LineHeight => ApplicationTheme.RibbonHeight;
     public ShellLocalizationKey ConnectButtonLocalizationKind => this.isConnected ? ShellLocalizationKey.DisconnectRibbonButton : ShellLocalizationKey.ConnectRibbonButton;
 
     public string ButtonText
@@ -147,13 +147,12 @@ public class MainWindowViewModel : BindableBase
     /// </summary>
     private void AutoConnect()
     {
-        ObservableCollection<DeviceDetail> t_devices = new ObservableCollection<DeviceDetail>();
         commonServices.RefreshDevicesDetailList();
-        t_devices.AddRange(commonServices.DevicesDetails);
-        if (t_devices.Count == 1)
+        DeviceDetail[] devices = commonServices.DevicesDetails;
+        if (devices.Length == 1)
         {
             AutoConnected = true;
-            DeviceDetail device = t_devices.First();
+            DeviceDetail device = devices.First();
             serialNumber = device.SerialNumber;
             try
             {
@@ -180,10 +179,10 @@ public class MainWindowViewModel : BindableBase
         // A serial number that is not in the list is skipped.
         if (obj.State == ConnectState.Disconnected)
         {
-            DeviceDetail t_device = commonServices.DevicesDetails.FirstOrDefault((d) => d.SerialNumber == obj.DeviceDetailNo);
-            if (t_device != null)
+            DeviceDetail device = commonServices.DevicesDetails.FirstOrDefault((d) => d.SerialNumber == obj.DeviceDetailNo);
+            if (device != null)
             {
-                t_device.IsConnected = false;
+                device.IsConnected = false;
             }
         }
 
@@ -191,12 +190,12 @@ public class MainWindowViewModel : BindableBase
         {
             try
             {
-                // If the serial number is not listed, plugIn is null and the next line throws into
+                // If the serial number is not listed, device is null and the next line throws into
                 // the catch, which disconnects the device again.
-                DeviceDetail plugIn = commonServices.DevicesDetails.FirstOrDefault((d) => d.SerialNumber == obj.DeviceDetailNo);
-                ThorlabsProduct.SerialNo = plugIn.SerialNumber;
+                DeviceDetail device = commonServices.DevicesDetails.FirstOrDefault((d) => d.SerialNumber == obj.DeviceDetailNo);
+                ThorlabsProduct.SerialNo = device.SerialNumber;
                 ButtonImageSource = Application.Current.FindResource("Link_Broken_OutlineDrawingImage");
-                var mainView = plugIn.Plugin.GetPluginUI().GetMainView();
+                var mainView = device.Plugin.GetPluginUI().GetMainView();
                 // For example, "<short name> - SN12345 HW 1.0 FW 2.0".
                 HeaderString = ThorlabsProduct.ProductShortDisplayName + " - SN" + ThorlabsProduct.SerialNo + " HW " + ThorlabsProduct.HardwareVersion + " FW " + ThorlabsProduct.FirmwareVersion;
                 regionManager.Regions["MainContent"].Add(mainView);
@@ -210,9 +209,9 @@ public class MainWindowViewModel : BindableBase
                 logger.Error(ex.ToString());
                 commonServices.DisconnectDevice(obj.DeviceDetailNo);
                 
-                string str_caption = localizationService.GetLocalizationString(ShellLocalizationKey.StatusError);
-                string str_connectionFailed = localizationService.GetLocalizationString(ShellLocalizationKey.ConnectionFailed);
-                MessageBox.Show(Application.Current.MainWindow, str_connectionFailed, str_caption);
+                string caption = localizationService.GetLocalizationString(ShellLocalizationKey.StatusError);
+                string connectionFailed = localizationService.GetLocalizationString(ShellLocalizationKey.ConnectionFailed);
+                MessageBox.Show(Application.Current.MainWindow, connectionFailed, caption);
             }
         }
         else
@@ -275,13 +274,13 @@ public class MainWindowViewModel : BindableBase
             // True while the picker is open. Reset afterwards whether the dialog was cancelled,
             // failed or succeeded.
             IsConnecting = true;
-            SelectSingleDeviceWindow sWnd = this.container.Resolve<SelectSingleDeviceWindow>();
-            sWnd.Owner = Application.Current.MainWindow;
-            bool? result = sWnd.ShowDialog();
+            SelectSingleDeviceWindow wnd = this.container.Resolve<SelectSingleDeviceWindow>();
+            wnd.Owner = Application.Current.MainWindow;
+            bool? result = wnd.ShowDialog();
             if (result.HasValue && result.Value)
             {
                 // The dialog's Tag carries the chosen serial number.
-                this.serialNumber = sWnd.Tag.ToString();
+                this.serialNumber = wnd.Tag.ToString();
                 try
                 {
                     this.commonServices.ConnectDevice(this.serialNumber);
@@ -290,8 +289,8 @@ public class MainWindowViewModel : BindableBase
                 {
                     Logger logger = LogManager.GetLogger("General");
                     logger.Error(ex.ToString());
-                    string str_caption = localizationService.GetLocalizationString(ShellLocalizationKey.StatusError);
-                    MessageBox.Show(localizationService.GetLocalizationString(ShellLocalizationKey.ConnectionFailed), str_caption);
+                    string caption = localizationService.GetLocalizationString(ShellLocalizationKey.StatusError);
+                    MessageBox.Show(localizationService.GetLocalizationString(ShellLocalizationKey.ConnectionFailed), caption);
                 }
             }
             IsConnecting = false;
